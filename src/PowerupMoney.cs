@@ -1,0 +1,92 @@
+using System;
+using System.Collections;
+using Tao.OpenGl;
+using Arkanoid.ParticleSystem;
+
+namespace Arkanoid
+{
+	/// <summary>
+	/// Powerup which grants extra points to the player
+	/// </summary>
+	public class PowerupMoney : PowerupBase
+	{
+		private const float yRotPerSec = 360f;
+		public const int moneybonus = 10;
+		private float yRotation = 0f;
+		protected double mTimeToLive = 0; // Time to live in seconds
+
+		#region Con- & Destructor
+
+        /// <summary>
+        /// Constructor for the PowerupMoney class
+        /// </summary>
+        /// <param name="position">Position of the powerup</param>
+        /// <param name="type">Type of the powerup</param>
+		public PowerupMoney(Vector3 position, int type)
+			:	base(position, type)
+		{
+		}
+		#endregion
+
+		#region Update/Render methods
+        /// <summary>
+        /// Updates the coin's position, rotation
+        /// </summary>
+        /// <param name="elapsedSeconds">Time elapsed since the last update</param>
+        /// <param name="shuttle">Shuttle of the player</param>
+        /// <param name="balls">List of all balls</param>
+        /// <param name="manager">Reference to the powerup manager</param>
+        /// <returns>Returns true if the powerup is still alive, otherwise false</returns>
+		public override bool Update(double elapsedSeconds, Shuttle shuttle, ArrayList balls, PowerupManager manager)
+		{
+			mPosition.y -= (float) (mDropSpeed*elapsedSeconds);
+			yRotation += (float) (yRotPerSec*elapsedSeconds);
+			if (yRotation>yRotPerSec)
+			{
+				yRotation -= yRotPerSec;
+			}
+			if (CollideWithGameFieldBottom()) return false;
+			if (CollideWithShuttle(shuttle))
+			{
+				manager.ActivatePowerup(mType, mTimeToLive, balls); 
+                Globals.Sounds.Play(Sounds.Event.Collect_Powerup, (int)(mPosition.x * 2000 / 600 - 1000));
+
+				// launch collection effect
+				ExpandingRingEmitter ert = new ExpandingRingEmitter();
+				ert.spawn(new Vector3(mPosition.x, shuttle.mShuttleSize[1], mPosition.z),
+					0.7f, 
+					3, 
+					150, 
+					ParticleSystemManager.Instance.GetOpenGLIndexForParticleTexture("ringParticle"));
+				ParticleSystemManager.Instance.AddOneTimeParticleSystem(ert);
+
+				return false;
+			}
+
+			return true;
+		}
+
+        /// <summary>
+        /// Renders the coin
+        /// </summary>
+		public override void Render()
+		{
+			Gl.glPushMatrix();
+			Gl.glPushAttrib(Gl.GL_ALL_ATTRIB_BITS);
+			Gl.glTranslatef(mPosition.x, mPosition.y, mPosition.z);
+			Gl.glRotatef(-yRotation, 0, 1, 0);
+
+			
+			Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_AMBIENT, new float[]{0.5f, 0.5f, 0.5f, 1f});
+			Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_DIFFUSE, new float[]{1f, 1f, 1f, 1f});
+			Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_SHININESS, new float[]{100f, 0, 0, 0});
+			Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_SPECULAR, new float[] {0.2f, 0.2f, 0.1f, 0f} );
+
+			Globals.Models.Render(Models.Model.PU_Money);
+
+			Gl.glPopAttrib();
+			Gl.glPopMatrix();
+		}
+		#endregion
+	}
+}
