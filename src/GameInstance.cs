@@ -4,6 +4,7 @@ using System.Collections;
 using System.Windows.Forms;
 
 using Tao.OpenGl;
+using Arkanoid.ParticleSystem;
 
 namespace Arkanoid
 {
@@ -510,7 +511,7 @@ namespace Arkanoid
 				if (mBalls.Count > 1)
 				{
 					//Remove all VX and VY Powerups
-					mPowerupManager.StopPowerup((int)Powerup.PowerupType.VX_and_VY,mBalls);
+					mPowerupManager.StopPowerup(5,mBalls);
 				}
 
 				// Once the index passes the last level of the campaign, the game moves to GameOver

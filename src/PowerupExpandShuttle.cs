@@ -12,6 +12,7 @@ namespace Arkanoid
 	{
 		private const float yRotPerSec = 360f;
 		private float yRotation = 0f;
+		protected double mTimeToLive = 20; // Time to live in seconds
 
         /// <summary>
         /// Constructor for the PowerupExpandShuttle class
@@ -42,7 +43,7 @@ namespace Arkanoid
 			if (CollideWithGameFieldBottom()) return false;
 			if (CollideWithShuttle(shuttle))
 			{
-				manager.ActivatePowerup(mType, br, balls); 
+				manager.ActivatePowerup(mType, mTimeToLive, balls); 
                 Globals.Sounds.Play(Sounds.Event.Collect_Powerup, (int)(mPosition.x * 2000 / 600 - 1000));
 
 				// launch collection effect

@@ -48,13 +48,13 @@ namespace Arkanoid
                 Globals.Sounds.Play(Sounds.Event.Collect_Powerup, (int)(mPosition.x * 2000 / 600 - 1000));
 						
 				// launch collection effect
-				Arkanoid.ParticleSystem.ExpandingRingEmitter ert = new Arkanoid.ParticleSystem.ExpandingRingEmitter();
+				global::Arkanoid.ParticleSystem.ExpandingRingEmitter ert = new global::Arkanoid.ParticleSystem.ExpandingRingEmitter();
 				ert.spawn(new Vector3(mPosition.x, shuttle.mShuttleSize[1], mPosition.z),
 					0.7f, 
 					3, 
 					150, 
-					Arkanoid.ParticleSystem.ParticleSystemManager.Instance.GetOpenGLIndexForParticleTexture("ringParticle"));
-				Arkanoid.ParticleSystem.ParticleSystemManager.Instance.AddOneTimeParticleSystem(ert);
+					global::Arkanoid.ParticleSystem.ParticleSystemManager.Instance.GetOpenGLIndexForParticleTexture("ringParticle"));
+				global::Arkanoid.ParticleSystem.ParticleSystemManager.Instance.AddOneTimeParticleSystem(ert);
 
 				return false;
 			}

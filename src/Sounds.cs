@@ -239,19 +239,19 @@ namespace Arkanoid
 						throw new SoundException("");
 					}
 					int format; 
-					byte[] rawsound = null; 
-					int frequency; 
-					int size, bits;
+					IntPtr rawsound; 
+					float frequency; 
+					int size;
 
-					Alut.alutLoadWAVFile(filename, out format, out rawsound, out size, out frequency, out bits);
+					rawsound = Alut.alutLoadMemoryFromFile(filename, out format, out size, out frequency);
 					
-					if (rawsound == null)
+					if (rawsound == IntPtr.Zero)
 					{
 						throw new SoundException(Path.GetFileNameWithoutExtension(filename).ToLower() + " could not be loaded!");
 					}
 					
-					Al.alBufferData(buffer, format, rawsound, size, frequency); // writes memory to buffers
-					Alut.alutUnloadWAV(format, out rawsound, size, frequency);// clears temporary memory
+					Al.alBufferData(buffer, format, rawsound, size, (int) frequency); // writes memory to buffers
+					System.Runtime.InteropServices.Marshal.FreeHGlobal(rawsound);// clears temporary memory
 
 					this.buffers.Add(Path.GetFileNameWithoutExtension(filename).ToLower(), buffer);
 				}

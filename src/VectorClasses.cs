@@ -2,6 +2,23 @@ using System;
 
 namespace Arkanoid
 {
+	/// <summary>
+	/// A point, direction or colour with three components
+	/// </summary>
+	public struct Vector3
+	{
+		public float x;
+		public float y;
+		public float z;
+
+		public Vector3(float x, float y, float z)
+		{
+			this.x = x;
+			this.y = y;
+			this.z = z;
+		}
+	}
+
 	public class quat
 	{
 		public float x;        /**< X-component. */

@@ -1,0 +1,9 @@
+namespace Arkanoid
+{
+	/// <summary>
+	/// SKELETON: the block types
+	/// </summary>
+	public class BlockTypes
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace Arkanoid.CampaignWS
+{
+	/// <summary>
+	/// SKELETON
+	/// </summary>
+	public enum ReturnCode { OK };
+}
