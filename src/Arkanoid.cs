@@ -61,6 +61,8 @@ namespace Arkanoid {
             ScoreTable.Columns.Add("Player", typeof(string));
             ScoreTable.Columns.Add("Score", typeof(int));
             ScoreTable.Columns.Add("Date", typeof(DateTime));
+            // The grid is read-only: without this, Mono's DataGrid edits a new row that is not there.
+            ScoreTable.DefaultView.AllowNew = false;
 
             dgHighscores.DataSource = ScoreTable;
         }
