@@ -1,50 +1,21 @@
 using System;
 using System.Collections;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 using State = Arkanoid.GameInstance.GameState;
+using static Arkanoid.Tests.TestGame;
 
 namespace Arkanoid.Tests
 {
 	public class PlayTests
 	{
-		static object Get(object o, string name)
-		{
-			return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-		}
-
-		static Campaign Load()
-		{
-			TestGame.Start();
-			return Campaign.LoadFromFile(Globals.CampaignsBasePath + "Classic.xml");
-		}
-
-		/// <summary>A game window-less, its ball launched</summary>
-		static GameInstance Play()
-		{
-			Campaign campaign = Load();
-			GameInstance game = Globals.GameInstance;
-			game.GameInit(IntPtr.Zero, 800, 600, campaign);
-			game.OnMouseRelease(MouseButtons.Left);
-			return game;
-		}
-
 		/// <summary>Puts a ball flying from (x, y) toward (dx, dy) in place of the game's ball</summary>
 		static Ball Throw(GameInstance game, float dx, float dy, float x, float y)
 		{
 			Ball ball = new Ball(new Vector3(dx, dy, 0), new Vector3(x, y, 50));
 			((ArrayList)Get(game, "mBalls"))[0] = ball;
 			return ball;
-		}
-
-		static void Run(GameInstance game, int frames)
-		{
-			for (int i = 0; i < frames; i++)
-			{
-				game.GameUpdate(0.02);
-			}
 		}
 
 		[Fact]

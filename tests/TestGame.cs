@@ -1,4 +1,6 @@
 using System;
+using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -18,6 +20,36 @@ namespace Arkanoid.Tests
 			{
 				Program.InitGlobals(AppDomain.CurrentDomain.BaseDirectory + "/data/");
 				mStarted = true;
+			}
+		}
+
+		/// <summary>A private field of the game's objects</summary>
+		public static object Get(object o, string name)
+		{
+			return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
+		}
+
+		public static Campaign Load()
+		{
+			Start();
+			return Campaign.LoadFromFile(Globals.CampaignsBasePath + "Classic.xml");
+		}
+
+		/// <summary>The shipped campaign set up window-less, its ball launched</summary>
+		public static GameInstance Play()
+		{
+			Campaign campaign = Load();
+			GameInstance game = Globals.GameInstance;
+			game.GameInit(IntPtr.Zero, 800, 600, campaign);
+			game.OnMouseRelease(MouseButtons.Left);
+			return game;
+		}
+
+		public static void Run(GameInstance game, int frames, double seconds = 0.02)
+		{
+			for (int i = 0; i < frames; i++)
+			{
+				game.GameUpdate(seconds);
 			}
 		}
 	}
