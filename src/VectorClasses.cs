@@ -78,8 +78,8 @@ namespace Arkanoid
 
 		public static float randZero2Pi()
 		{
-			// Values lie in [0, π), not [0, 2π).
-			return (float) (rand.NextDouble() * Math.PI);
+			// Values lie in [0, 2π).
+			return (float) (rand.NextDouble() * 2 * Math.PI);
 		}
 	}
 }

@@ -1,7 +1,7 @@
 namespace Arkanoid.ParticleSystem
 {
 	/// <summary>
-	/// SKELETON
+	/// Settings of a general particle emitter (shape, direction, rate, colours, size); GameInit fills them
 	/// </summary>
 	public class AdvancedEmitter
 	{
