@@ -26,6 +26,7 @@ namespace Arkanoid.Tests
 		{
 			TestGame.Start();
 			ParticleSystemManager manager = ParticleSystemManager.Instance;
+			System.Collections.ICollection systems = (System.Collections.ICollection)TestGame.Get(manager, "mSystems");
 			manager.Update(10);
 			ExpandingRingEmitter ring = new ExpandingRingEmitter();
 			ring.spawn(new Vector3(300, 20, 50), 0.7f, 3, 150, -1);
@@ -33,13 +34,13 @@ namespace Arkanoid.Tests
 			Globals.Config.ParticleEffectsEnabled = false;
 			manager.AddOneTimeParticleSystem(ring);
 			Globals.Config.ParticleEffectsEnabled = true;
-			Assert.Equal(0, manager.Count);
+			Assert.Empty(systems);
 
 			manager.AddOneTimeParticleSystem(ring);
 			manager.Update(0.5);
-			Assert.Equal(1, manager.Count);
+			Assert.Single(systems);
 			manager.Update(0.3);
-			Assert.Equal(0, manager.Count);
+			Assert.Empty(systems);
 		}
 
 		[Fact]

@@ -50,17 +50,6 @@ namespace Arkanoid.ParticleSystem
 		}
 
 		/// <summary>
-		/// Number of running systems
-		/// </summary>
-		public int Count
-		{
-			get
-			{
-				return mSystems.Count;
-			}
-		}
-
-		/// <summary>
 		/// Ages all systems and drops those that are over
 		/// </summary>
 		public void Update(double elapsedSeconds)
