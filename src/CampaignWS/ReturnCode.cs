@@ -1,7 +1,16 @@
+using System.Xml.Serialization;
+
 namespace Arkanoid.CampaignWS
 {
 	/// <summary>
-	/// SKELETON
+	/// Answer of the campaign service to a submitted campaign
 	/// </summary>
-	public enum ReturnCode { OK };
+	[XmlType(Namespace = "http://games.example/Arkanoid/")]
+	public enum ReturnCode
+	{
+		OK,
+		OldVersion,
+		WrongPassword,
+		CorruptData
+	}
 }
