@@ -20,10 +20,12 @@ namespace Arkanoid.Tests
 		string mDir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 		Process mServer;
 		Highscores mShown;
+		string mCampaigns;
 
 		public OnlineTests()
 		{
 			TestGame.Start();
+			mCampaigns = Globals.CampaignsBasePath;
 			Globals.MainWindowInstance = new Arkanoid();
 			Directory.CreateDirectory(mDir + "/server");
 			Directory.CreateDirectory(mDir + "/game");
@@ -33,6 +35,7 @@ namespace Arkanoid.Tests
 
 		public void Dispose()
 		{
+			Globals.CampaignsBasePath = mCampaigns;
 			Directory.Delete(mDir, true);
 			File.Delete(Application.StartupPath + "/config.xml");
 			if (mServer != null)
@@ -59,11 +62,6 @@ namespace Arkanoid.Tests
 					Thread.Sleep(50);
 				}
 			}
-		}
-
-		static object Field(object o, string name)
-		{
-			return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 		}
 
 		/// <summary>
@@ -103,7 +101,7 @@ namespace Arkanoid.Tests
 			ws.SubmitHighscore("Camp", 2, "", "Zed", "z", 100);
 			Assert.Equal(HighscoreWS.ReturnCode.WrongPassword, ws.SubmitHighscore("Camp", 2, "", "Ann", "b", 1000));
 			SubmitScore dialog = new SubmitScore(500, new Campaign { Name = "Camp", CampaignVersion = 2 });
-			((TextBox)Field(dialog, "tbName")).Text = "Me";
+			((TextBox)TestGame.Get(dialog, "tbName")).Text = "Me";
 			Application.Idle += CloseFetchedHighscores;
 			try
 			{
@@ -117,10 +115,10 @@ namespace Arkanoid.Tests
 						WaitForFetch((Highscores)form);
 			}
 			string table = "";
-			foreach (DataRow row in ((DataTable)Field(mShown, "ScoreTable")).Rows)
+			foreach (DataRow row in ((DataTable)TestGame.Get(mShown, "ScoreTable")).Rows)
 				table += row[0] + " " + row[1] + ",";
 			Assert.Equal("1. Ann,2. Me,3. Zed,", table);
-			Assert.True(((DataGrid)Field(mShown, "dgHighscores")).IsSelected(1));
+			Assert.True(((DataGrid)TestGame.Get(mShown, "dgHighscores")).IsSelected(1));
 		}
 
 		[Theory]
@@ -141,7 +139,7 @@ namespace Arkanoid.Tests
 			{
 				WaitForFetch(form);
 			}
-			Label label = (Label)Field(form, "lblConnecting");
+			Label label = (Label)TestGame.Get(form, "lblConnecting");
 			Assert.True(label.Visible);
 			Assert.Equal(text, label.Text);
 			form.Close();
