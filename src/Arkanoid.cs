@@ -293,6 +293,8 @@ namespace Arkanoid {
         }
 
         private void DataGatheringComplete() {
+            ScoreTable.EndLoadData();
+            ((CurrencyManager)BindingContext[ScoreTable]).Refresh();
             dgHighscores.ResumeLayout();
             Cursor = RememberedCursor;
             cbCampaigns.Enabled = true;
@@ -365,6 +367,9 @@ namespace Arkanoid {
             btnPlayNow.Enabled = false;
             ScoreTable.Clear();
             dgHighscores.Refresh();
+            // The grid hears of the rows the worker thread adds only at EndLoadData, on the UI thread:
+            // Mono's grid would draw from the worker thread.
+            ScoreTable.BeginLoadData();
             // The fetch runs on a worker thread. The combo box and button stay disabled until
             // DataGatheringComplete, so fetches do not overlap.
             Thread t = new Thread(new ThreadStart(GetCampaignData));
