@@ -177,7 +177,8 @@ namespace Arkanoid
 			{
 				return;
 			}
-			if (overlapX < overlapY)
+			// A side that a standing neighbour covers is not one the ball can have come through
+			if (overlapX < overlapY && !Standing(level, block.X + Math.Sign(dx) * Block.Width, block.Y))
 			{
 				mDirection.x = Math.Sign(dx) * Math.Abs(mDirection.x);
 				mPosition.x = block.X + Math.Sign(dx) * (Block.Width / 2 + Radius);
@@ -188,6 +189,21 @@ namespace Arkanoid
 				mPosition.y = block.Y + Math.Sign(dy) * (Block.Height / 2 + Radius);
 			}
 			Globals.Sounds.Play(Sounds.Event.Bounce_Wall, Panning());
+		}
+
+		/// <summary>
+		/// Whether a block that is not destroyed stands at (x, y)
+		/// </summary>
+		private static bool Standing(Level level, float x, float y)
+		{
+			foreach (Block block in level.Blocks)
+			{
+				if (!block.Destroyed && block.X == x && block.Y == y)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		/// <summary>

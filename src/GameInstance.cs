@@ -548,9 +548,9 @@ namespace Arkanoid
 			{
 				if (ball.update(elapsedSeconds, mShuttle, mCurrentLevel, mGameState, ref mPoints) == GameState.BallHitGround)
 				{
-					// Losing the last ball costs a spare; when there is more than one ball, a lost
-					// ball is removed without any penalty.
-					if (mBalls.Count == 1)
+					// Losing the last ball in play costs a spare; while others are still in play, a
+					// lost ball is removed without any penalty.
+					if (mBalls.Count - tBallsLost.Count == 1)
 					{
 						// If it was the last ball
 						mBallsTillDeath--;

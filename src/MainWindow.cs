@@ -76,6 +76,8 @@ namespace Arkanoid
 				Globals.GameInstance.CurrentCampaign = campaign;
 				Globals.GameInstance.Restart();
 			}
+			// The time the picker was open is read away, so that it is not played as one frame
+			double pausedSeconds = Globals.Timer.GetElapsedSeconds;
 			Globals.GameInstance.Pause = false;
 		}
 	}

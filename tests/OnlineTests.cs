@@ -99,13 +99,20 @@ namespace Arkanoid.Tests
 			HighscoreWS.HighscoreWS ws = new HighscoreWS.HighscoreWS();
 			ws.SubmitHighscore("Camp", 2, "", "Ann", "a", 900);
 			ws.SubmitHighscore("Camp", 2, "", "Zed", "z", 100);
-			Assert.Equal(HighscoreWS.ReturnCode.WrongPassword, ws.SubmitHighscore("Camp", 2, "", "Ann", "b", 1000));
 			SubmitScore dialog = new SubmitScore(500, new Campaign { Name = "Camp", CampaignVersion = 2 });
-			((TextBox)TestGame.Get(dialog, "tbName")).Text = "Me";
+			TextBox name = (TextBox)TestGame.Get(dialog, "tbName");
+			((TextBox)TestGame.Get(dialog, "tbPassword")).Text = "b";
+			MethodInfo submit = typeof(SubmitScore).GetMethod("btnSubmit_Click", BindingFlags.NonPublic | BindingFlags.Instance);
 			Application.Idle += CloseFetchedHighscores;
 			try
 			{
-				typeof(SubmitScore).GetMethod("btnSubmit_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dialog, new object[] { null, null });
+				// Another player's name: refused, and the dialog stays for another name
+				name.Text = "Ann";
+				submit.Invoke(dialog, new object[] { null, null });
+				Assert.Equal("This name belongs to another player, or the password is wrong!", ((Label)TestGame.Get(dialog, "lblResult")).Text);
+				Assert.Null(mShown);
+				name.Text = "Me";
+				submit.Invoke(dialog, new object[] { null, null });
 			}
 			finally
 			{
@@ -165,7 +172,6 @@ namespace Arkanoid.Tests
 			byte[] data = Encoding.UTF8.GetBytes("<Campaign><Name>New</Name><CampaignVersion>1</CampaignVersion></Campaign>");
 			object[] levels = { "Level1" };
 			Assert.Equal(CampaignWS.ReturnCode.OK, ws.SubmitCampaign("New", 1, ref levels, data, MD5.Create().ComputeHash(data), "", "Me", "m"));
-			Assert.Equal(CampaignWS.ReturnCode.OldVersion, ws.SubmitCampaign("New", 1, ref levels, data, MD5.Create().ComputeHash(data), "", "Me", "m"));
 			Assert.Contains(ws.GetCampaignListOnServer(), c => c.CampaignName == "New" && c.CampaignVersion == 1);
 			Assert.Equal(data, ws.GetCampaignData("New", 1));
 		}

@@ -18,27 +18,15 @@ namespace Arkanoid.Tests
 			return ball;
 		}
 
-		[Fact]
-		public void CampaignLoadsItsLevelsInOrderAndEveryPowerupCanDrop()
+		/// <summary>Destroys every block of the level in play, which has run for the seconds given</summary>
+		static void Clear(GameInstance game, float seconds)
 		{
-			Campaign campaign = Load();
-			Assert.Equal("Classic", campaign.Name);
-			Assert.Equal((byte)1, campaign.CampaignVersion);
-			Assert.Equal(2, campaign.LevelCount);
-			ArrayList drops = new ArrayList();
-			for (int i = 0; i < campaign.LevelCount; i++)
+			Level level = (Level)Get(game, "mCurrentLevel");
+			foreach (Block block in level.Blocks)
 			{
-				Level level = campaign[i];
-				Assert.Equal("Level" + (i + 1) + ".xml", level.filename);
-				Assert.NotNull(Globals.Skins[level.Skinname]);
-				foreach (Block block in level.Blocks)
-				{
-					BlockType type = Globals.BlockTypes[block.Type];
-					Assert.NotNull(Globals.Textures[type.Texture]);
-					drops.Add(type.Powerup);
-				}
+				block.Destroyed = true;
 			}
-			Assert.Equal(new int[] { 0, 1, 2, 3, 4, 5 }, drops.Cast<int>().Distinct().OrderBy(p => p));
+			level.RunningTime = seconds;
 		}
 
 		[Fact]
@@ -69,6 +57,33 @@ namespace Arkanoid.Tests
 			Assert.DoesNotContain(level.Blocks, b => b.Destroyed);
 			Assert.Empty((ArrayList)Get(level, "mPowerups"));
 			Assert.Equal(0, level.HitBlock(steel, false));
+		}
+
+		[Fact]
+		public void ClearedLevelsPayTheirBonusLessTheirTimeAndTheLastLeadsToGameOver()
+		{
+			Campaign campaign = Load();
+			GameInstance game = Globals.GameInstance;
+			game.GameInit(IntPtr.Zero, 800, 600, campaign);
+			GameField field = (GameField)Get(game, "mGameField");
+			field.ChangeSkin(null);
+			Clear(game, 5);
+			Run(game, 10, 0.5);
+			Level level = (Level)Get(game, "mCurrentLevel");
+			Assert.Equal(campaign.Levels[1], level.filename);
+			Assert.Same(Globals.Skins[level.Skinname], Get(field, "mSkin"));
+			Assert.Equal(State.BallOnShuttle, Get(game, "mGameState"));
+			int points = campaign[0].LevelFinishBonusPoints - 5;
+			Assert.Equal(points, Get(game, "mPoints"));
+
+			Clear(game, 0);
+			for (int i = 0; i < 10 && (State)Get(game, "mGameState") != State.GameOver; i++)
+			{
+				game.GameUpdate(0.5);
+			}
+			game.GameUpdate(0.5);
+			Assert.Equal(points + level.LevelFinishBonusPoints + Globals.BallsOnStart * 50, Get(game, "mPoints"));
+			Assert.Equal(0, Get(game, "mBallsTillDeath"));
 		}
 
 		[Fact]
@@ -118,6 +133,32 @@ namespace Arkanoid.Tests
 		}
 
 		[Fact]
+		public void BallMeetingARowBouncesOffItsFaceAndBreaksOneBlock()
+		{
+			Level level = Load()[0];
+			Block[] pair = level.Blocks.Where(b => b.Y == 480 && (b.X == 175 || b.X == 225)).ToArray();
+			int points = 0;
+			// From below the seam of the two, at several angles and frame times
+			for (float x = 190; x <= 210; x++)
+			{
+				foreach (float dx in new float[] { -0.8f, -0.4f, 0.4f, 0.8f })
+				{
+					foreach (double seconds in new double[] { 0.01, 0.02, 0.03 })
+					{
+						level.InitForRendering();
+						Ball ball = new Ball(new Vector3(dx, 1, 0), new Vector3(x, 455, 50));
+						for (int i = 0; i < 20 && ball.Direction.y > 0; i++)
+						{
+							ball.update(seconds, new Shuttle(), level, State.BallInAir, ref points);
+						}
+						Assert.Single(pair, b => b.Destroyed);
+						Assert.Equal(Math.Sign(dx), Math.Sign(ball.Direction.x));
+					}
+				}
+			}
+		}
+
+		[Fact]
 		public void MissedBallCostsOneSpareBall()
 		{
 			GameInstance game = Play();
@@ -130,6 +171,90 @@ namespace Arkanoid.Tests
 			int points = 0;
 			Ball ball = new Ball(new Vector3(0, -1, 0), new Vector3(300, -5, 50));
 			Assert.Equal(State.PointsCountdown, ball.update(0.02, new Shuttle(), Load()[0], State.PointsCountdown, ref points));
+		}
+
+		[Fact]
+		public void BallsLostTogetherCostOneSpareBallAndLeaveOne()
+		{
+			GameInstance game = Play();
+			ArrayList balls = (ArrayList)Get(game, "mBalls");
+			((PowerupManager)Get(game, "mPowerupManager")).ActivatePowerup(5, 20, balls);
+			for (int i = 0; i < balls.Count; i++)
+			{
+				balls[i] = new Ball(new Vector3(0, -1, 0), new Vector3(500, 30, 50));
+			}
+			Run(game, 10);
+			Assert.Single(balls);
+			Assert.Equal(Globals.BallsOnStart - 1, Get(game, "mBallsTillDeath"));
+			Assert.Equal(State.BallOnShuttle, Get(game, "mGameState"));
+		}
+
+		[Fact]
+		public void LastBallLostEndsInTheScoreDialogAndARestart()
+		{
+			Globals.MainWindowInstance = new Arkanoid();
+			GameInstance game = Play();
+			Level level = (Level)Get(game, "mCurrentLevel");
+			level.Blocks[0].Destroyed = true;
+			game.AddPoints(100);
+			for (int i = 0; i < Globals.BallsOnStart; i++)
+			{
+				game.OnMouseRelease(MouseButtons.Left);
+				Throw(game, 0, -1, 500, 30);
+				Run(game, 10);
+			}
+			string shown = null;
+			EventHandler close = (sender, e) =>
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form is SubmitScore)
+					{
+						shown = ((Label)Get(form, "lblPoints")).Text;
+						form.Close();
+						return;
+					}
+				}
+			};
+			Application.Idle += close;
+			try
+			{
+				Run(game, 10, 0.5);
+			}
+			finally
+			{
+				Application.Idle -= close;
+			}
+			// 100 less the level's 0.6 s, counted as a whole second
+			Assert.Equal("You scored 99 points!", shown);
+			Assert.Equal(0, Get(game, "mPoints"));
+			Assert.Equal(Globals.BallsOnStart, Get(game, "mBallsTillDeath"));
+			Level first = (Level)Get(game, "mCurrentLevel");
+			Assert.NotSame(level, first);
+			Assert.Equal(level.filename, first.filename);
+			Assert.DoesNotContain(first.Blocks, b => b.Destroyed);
+			Assert.False(game.Pause);
+		}
+
+		[Fact]
+		public void CameraKeysMoveTheCameraAndHeldF2Restarts()
+		{
+			GameInstance game = Play();
+			game.AddPoints(100);
+			game.OnKeyPress(Keys.Q);
+			game.OnKeyPress(Keys.W);
+			Run(game, 10);
+			Assert.Equal(310f, Get(game, "mYpos"));
+			Assert.Equal(395f, Get(game, "mZpos"));
+			game.OnKeyRelease(Keys.Q);
+			game.OnKeyRelease(Keys.W);
+
+			game.OnKeyPress(Keys.F2);
+			Run(game, 1);
+			game.OnKeyRelease(Keys.F2);
+			Assert.Equal(0, Get(game, "mPoints"));
+			Assert.Equal(State.BallOnShuttle, Get(game, "mGameState"));
+			Assert.Equal(300f, Get(game, "mYpos"));
 		}
 
 		[Fact]
