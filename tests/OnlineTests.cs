@@ -77,20 +77,6 @@ namespace Arkanoid.Tests
 			}
 		}
 
-		/// <summary>
-		/// Runs in the modal loop of SubmitScore's Highscores: keeps and closes it once fetched
-		/// </summary>
-		void CloseFetchedHighscores(object sender, EventArgs e)
-		{
-			foreach (Form form in Application.OpenForms)
-				if (form is Highscores && ((Highscores)form).cbCampaigns.Enabled)
-				{
-					mShown = (Highscores)form;
-					form.Close();
-					return;
-				}
-		}
-
 		[Fact]
 		public void SubmittedScoreIsRankedAndSelected()
 		{
@@ -103,7 +89,13 @@ namespace Arkanoid.Tests
 			TextBox name = (TextBox)TestGame.Get(dialog, "tbName");
 			((TextBox)TestGame.Get(dialog, "tbPassword")).Text = "b";
 			MethodInfo submit = typeof(SubmitScore).GetMethod("btnSubmit_Click", BindingFlags.NonPublic | BindingFlags.Instance);
-			Application.Idle += CloseFetchedHighscores;
+			// Runs in the modal loop of SubmitScore's Highscores: keeps and closes it once fetched
+			EventHandler closeFetched = TestGame.Answer<Highscores>(form => form.cbCampaigns.Enabled, form =>
+			{
+				mShown = form;
+				form.Close();
+			});
+			Application.Idle += closeFetched;
 			try
 			{
 				// Another player's name: refused, and the dialog stays for another name
@@ -116,7 +108,7 @@ namespace Arkanoid.Tests
 			}
 			finally
 			{
-				Application.Idle -= CloseFetchedHighscores;
+				Application.Idle -= closeFetched;
 				foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
 					if (form is Highscores)
 						WaitForFetch((Highscores)form);

@@ -204,18 +204,11 @@ namespace Arkanoid.Tests
 				Run(game, 10);
 			}
 			string shown = null;
-			EventHandler close = (sender, e) =>
+			EventHandler close = Answer<SubmitScore>(dialog => true, dialog =>
 			{
-				foreach (Form form in Application.OpenForms)
-				{
-					if (form is SubmitScore)
-					{
-						shown = ((Label)Get(form, "lblPoints")).Text;
-						form.Close();
-						return;
-					}
-				}
-			};
+				shown = ((Label)Get(dialog, "lblPoints")).Text;
+				dialog.Close();
+			});
 			Application.Idle += close;
 			try
 			{

@@ -29,23 +29,15 @@ namespace Arkanoid.Tests
 		}
 
 		/// <summary>
-		/// Runs in the picker's modal loop: once its highscores are fetched, waits, then answers it
+		/// Answers the picker once its highscores are fetched, after the wait given
 		/// </summary>
-		static EventHandler Answer(Action<Highscores> answer, int waitMilliseconds = 0)
+		static EventHandler AnswerPicker(Action<Highscores> answer, int waitMilliseconds = 0)
 		{
-			return (sender, e) =>
+			return Answer<Highscores>(picker => picker.cbCampaigns.Enabled, picker =>
 			{
-				foreach (Form form in Application.OpenForms)
-				{
-					Highscores picker = form as Highscores;
-					if (picker != null && picker.cbCampaigns.Enabled)
-					{
-						Thread.Sleep(waitMilliseconds);
-						answer(picker);
-						return;
-					}
-				}
-			};
+				Thread.Sleep(waitMilliseconds);
+				answer(picker);
+			});
 		}
 
 		/// <summary>Pumps messages for a while, so that the frame timer ticks</summary>
@@ -60,7 +52,7 @@ namespace Arkanoid.Tests
 
 		void ShowAndPlayNow()
 		{
-			EventHandler playNow = Answer(picker => ((Button)Get(picker, "btnPlayNow")).PerformClick());
+			EventHandler playNow = AnswerPicker(picker => ((Button)Get(picker, "btnPlayNow")).PerformClick());
 			Application.Idle += playNow;
 			try
 			{
@@ -90,7 +82,7 @@ namespace Arkanoid.Tests
 		{
 			ShowAndPlayNow();
 			Globals.GameInstance.OnMouseRelease(MouseButtons.Left);
-			EventHandler close = Answer(picker => picker.Close(), 2000);
+			EventHandler close = AnswerPicker(picker => picker.Close(), 2000);
 			Application.Idle += close;
 			try
 			{

@@ -29,6 +29,24 @@ namespace Arkanoid.Tests
 			return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 		}
 
+		/// <summary>
+		/// An Application.Idle handler, for a modal loop: answers the first open form of type T once it is ready
+		/// </summary>
+		public static EventHandler Answer<T>(Func<T, bool> ready, Action<T> answer) where T : Form
+		{
+			return (sender, e) =>
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form is T && ready((T)form))
+					{
+						answer((T)form);
+						return;
+					}
+				}
+			};
+		}
+
 		public static Campaign Load()
 		{
 			Start();
