@@ -16,6 +16,7 @@ namespace Arkanoid
 			Globals.Music.Play();
 			Globals.MainWindowInstance = new Arkanoid();
 			Application.Run(Globals.MainWindowInstance);
+			Alut.alutExit();
 		}
 
 		/// <summary>
