@@ -177,8 +177,8 @@ namespace Arkanoid
 			{
 				return;
 			}
-			// A side that a standing neighbour covers is not one the ball can have come through
-			if (overlapX < overlapY && !Standing(level, block.X + Math.Sign(dx) * Block.Width, block.Y))
+			// A face that a standing neighbour covers is not one the ball can have come through
+			if (!Standing(level, block.X + Math.Sign(dx) * Block.Width, block.Y) && (overlapX < overlapY || Standing(level, block.X, block.Y + Math.Sign(dy) * Block.Height)))
 			{
 				mDirection.x = Math.Sign(dx) * Math.Abs(mDirection.x);
 				mPosition.x = block.X + Math.Sign(dx) * (Block.Width / 2 + Radius);

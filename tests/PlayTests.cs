@@ -133,7 +133,7 @@ namespace Arkanoid.Tests
 		}
 
 		[Fact]
-		public void BallMeetingARowBouncesOffItsFaceAndBreaksOneBlock()
+		public void BallMeetingARowOrAColumnBouncesOffItsFaceAndBreaksOneBlock()
 		{
 			Level level = Load()[0];
 			Block[] pair = level.Blocks.Where(b => b.Y == 480 && (b.X == 175 || b.X == 225)).ToArray();
@@ -153,6 +153,27 @@ namespace Arkanoid.Tests
 						}
 						Assert.Single(pair, b => b.Destroyed);
 						Assert.Equal(Math.Sign(dx), Math.Sign(ball.Direction.x));
+					}
+				}
+			}
+
+			// From the left of the seam of two stacked blocks
+			Level column = new Level();
+			column.Blocks = new Block[] { new Block { X = 300, Y = 480, Type = "red" }, new Block { X = 300, Y = 500, Type = "red" } };
+			for (float y = 476; y <= 504; y += 0.5f)
+			{
+				foreach (float dy in new float[] { -0.7f, -0.2f, 0.2f, 0.7f })
+				{
+					foreach (double seconds in new double[] { 0.01, 0.02, 0.03 })
+					{
+						column.InitForRendering();
+						Ball ball = new Ball(new Vector3(1, dy, 0), new Vector3(262, y, 50));
+						for (int i = 0; i < 20 && ball.Direction.x > 0; i++)
+						{
+							ball.update(seconds, new Shuttle(), column, State.BallInAir, ref points);
+						}
+						Assert.Single(column.Blocks, b => b.Destroyed);
+						Assert.Equal(Math.Sign(dy), Math.Sign(ball.Direction.y));
 					}
 				}
 			}
