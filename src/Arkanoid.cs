@@ -30,6 +30,7 @@ namespace Arkanoid {
         private Button btnPlayNow;
         private System.Collections.Hashtable campaignVersions;
         private string mCampaignToSelect = "", text = "";
+        private object mSelectedCampaign = null;
         private System.ComponentModel.Container components = null;
         private bool visible = false;
         private Cursor RememberedCursor;
@@ -317,7 +318,7 @@ namespace Arkanoid {
                 // and visible must be set before each call because Update_lblConnecting reads
                 // them.
                 Invoke(updateDelegate);
-                string camp = cbCampaigns.SelectedItem.ToString();
+                string camp = mSelectedCampaign.ToString();
                 HighscoreWS.HighscoreWS ws = new HighscoreWS.HighscoreWS();
                 ws.Timeout = Globals.Config.WebServiceTimeout;
                 HighscoreWS.HighscoreEntry[] entries;
@@ -334,7 +335,9 @@ namespace Arkanoid {
                             // Rank is shown 1-based with a trailing dot, such as "3.". PlayerInRow
                             // is the 0-based row, hence j - 1. If the name appears more than once,
                             // the last match wins.
-                            ScoreTable.Rows.Add(new object[] { j.ToString() + ".", hs.PlayerName, hs.Score, hs.SubmitDate });
+                            // The table is bound to the grid, so the row is added on the UI thread.
+                            object[] row = new object[] { j.ToString() + ".", hs.PlayerName, hs.Score, hs.SubmitDate };
+                            Invoke(new MethodInvoker(delegate { ScoreTable.Rows.Add(row); }));
                             if (hs.PlayerName == Globals.Config.UserName)
                                 PlayerInRow = j - 1;
                         }
@@ -352,12 +355,15 @@ namespace Arkanoid {
                 Invoke(updateDelegate);
             } catch (Exception) {
                 text = "Error connecting to global Highscores!";
-                Invoke(updateDelegate);
+                // A form closed meanwhile has no handle left to invoke on.
+                if (IsHandleCreated)
+                    Invoke(updateDelegate);
             } finally {
-                // This always runs on the UI thread, even after an exception. It re-enables the
-                // controls and restores the cursor.
+                // This runs on the UI thread, even after an exception, unless the form has been closed.
+                // It re-enables the controls and restores the cursor.
                 MethodInvoker TasksCompletedDelegete = new MethodInvoker(this.DataGatheringComplete);
-                Invoke(TasksCompletedDelegete);
+                if (IsHandleCreated)
+                    Invoke(TasksCompletedDelegete);
             }
 
         }
@@ -367,11 +373,11 @@ namespace Arkanoid {
             btnPlayNow.Enabled = false;
             ScoreTable.Clear();
             dgHighscores.Refresh();
-            // The grid hears of the rows the worker thread adds only at EndLoadData, on the UI thread:
-            // Mono's grid would draw from the worker thread.
+            // The grid hears of the fetched rows at once, at EndLoadData.
             ScoreTable.BeginLoadData();
-            // The fetch runs on a worker thread. The combo box and button stay disabled until
-            // DataGatheringComplete, so fetches do not overlap.
+            // The fetch runs on a worker thread, which reads the campaign taken here. The combo box and
+            // button stay disabled until DataGatheringComplete, so fetches do not overlap.
+            mSelectedCampaign = cbCampaigns.SelectedItem;
             Thread t = new Thread(new ThreadStart(GetCampaignData));
             dgHighscores.SuspendLayout();
             RememberedCursor = Globals.MainWindowInstance.Cursor;

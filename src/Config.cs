@@ -29,11 +29,12 @@ namespace Arkanoid
 			try
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof (Config));
-				TextReader reader = Crypter.GetDecryptingTextReader(Application.StartupPath + "\\config.xml", false);
-				Config result = (Config) serializer.Deserialize(reader);
-				reader.Close();
+				using (TextReader reader = Crypter.GetDecryptingTextReader(Application.StartupPath + "\\config.xml", false))
+				{
+					Config result = (Config) serializer.Deserialize(reader);
 
-				return result;
+					return result;
+				}
 			}
 			catch
 			{
@@ -45,7 +46,10 @@ namespace Arkanoid
 				{
 					// Best effort only: if the key or value is missing, the default "New Player"
 					// name stays.
-					result.mUserName = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Explorer").GetValue("Logon User Name").ToString();
+					using (RegistryKey key = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Explorer"))
+					{
+						result.mUserName = key.GetValue("Logon User Name").ToString();
+					}
 				}
 				catch
 				{

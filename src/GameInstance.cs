@@ -778,6 +778,8 @@ namespace Arkanoid
 			mBallsTillDeath = Globals.BallsOnStart;
 			mGameState = GameState.BallOnShuttle;
 			mPowerupManager.StopAll(mBalls);
+			mLevelFinishBonusHasBeenGiven = false;
+			mBallsLeftPointsHaveBeenGiven = false;
 
 
 			// Restart with first level

@@ -147,13 +147,13 @@ namespace Arkanoid
                         switch (iBall)
                         {
                             case 0:
-                                newBall = new Ball(new Vector3(-tempPosi.x, -tempPosi.y, 0), tempPosi);
+                                newBall = new Ball(new Vector3(-tempDir.x, -tempDir.y, 0), tempPosi);
                                 break;
                             case 1:
-                                newBall = new Ball(new Vector3(tempPosi.y, tempPosi.x, 0), tempPosi);
+                                newBall = new Ball(new Vector3(tempDir.y, tempDir.x, 0), tempPosi);
                                 break;
                             case 2:
-                                newBall = new Ball(new Vector3(tempPosi.y, -tempPosi.x, 0), tempPosi);
+                                newBall = new Ball(new Vector3(tempDir.y, -tempDir.x, 0), tempPosi);
                                 break;
                         }
 

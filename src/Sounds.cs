@@ -182,7 +182,11 @@ namespace Arkanoid
 				sources.Add(source);
 			}
 
-			// get buffer
+			// get buffer; "None" and a name without a sound file have none, and play nothing
+			if (!this.buffers.Contains(soundName))
+			{
+				return;
+			}
 			int buffer = (int) this.buffers[soundName];
 
 

@@ -44,11 +44,15 @@ namespace Arkanoid.Tests
 		}
 
 		[Fact]
-		public void SoundNamesAreNoneAndTheShippedSoundsInOrder()
+		public void SoundNamesAreNoneAndTheShippedSoundsInOrderAndEachPlays()
 		{
 			TestGame.Start();
-			Assert.Equal(new string[] { "ball_lost", "collect_powerup1", "game_over", "level_start", "metal_bounce4", "metal_bounce5", "None" },
-				Globals.Sounds.GetAllSoundNames());
+			string[] names = Globals.Sounds.GetAllSoundNames();
+			Assert.Equal(new string[] { "ball_lost", "collect_powerup1", "game_over", "level_start", "metal_bounce4", "metal_bounce5", "None" }, names);
+			foreach (string name in names)
+			{
+				Globals.Sounds.Play(name);
+			}
 		}
 	}
 }

@@ -121,15 +121,23 @@ namespace Arkanoid.Tests
 		}
 
 		[Theory]
+		[InlineData("Camp", 2, true, null)]
 		[InlineData("Other", 2, true, "This campaign is not listed on the server!")]
 		[InlineData("Camp", 1, true, "Your version of this campaign is outdated! Please update it, to view Highscores!")]
 		[InlineData("Camp", 2, false, "Error connecting to global Highscores!")]
-		public void HighscoresTellWhatWentWrong(string name, int version, bool serverUp, string text)
+		public void HighscoresShowTheTableOrTellWhatWentWrong(string name, int version, bool serverUp, string text)
 		{
 			WriteCampaign("game", name, version);
 			if (serverUp)
+			{
 				StartServer();
+				new HighscoreWS.HighscoreWS().SubmitHighscore("Camp", 2, "", "Ann", "a", 900);
+			}
 			Highscores form = new Highscores();
+			// The table is bound to the grid: its rows come on the form's thread
+			DataTable table = (DataTable)TestGame.Get(form, "ScoreTable");
+			int thread = Thread.CurrentThread.ManagedThreadId, elsewhere = 0;
+			table.RowChanged += (sender, e) => elsewhere += Thread.CurrentThread.ManagedThreadId == thread ? 0 : 1;
 			try
 			{
 				form.Show();
@@ -139,9 +147,14 @@ namespace Arkanoid.Tests
 				WaitForFetch(form);
 			}
 			Label label = (Label)TestGame.Get(form, "lblConnecting");
-			Assert.True(label.Visible);
-			Assert.Equal(text, label.Text);
+			Assert.Equal(text == null ? 1 : 0, table.Rows.Count);
+			Assert.Equal(0, elsewhere);
+			Assert.Equal(text != null, label.Visible);
+			if (text != null)
+				Assert.Equal(text, label.Text);
 			form.Close();
+			// A fetch that ends after its form has closed ends quietly: its worker thread has no handler
+			typeof(Highscores).GetMethod("GetCampaignData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
 		}
 
 		[Fact]

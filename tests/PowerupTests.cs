@@ -36,6 +36,11 @@ namespace Arkanoid.Tests
 			Assert.Equal(Globals.BallsOnStart + 1, Get(game, "mBallsTillDeath"));
 			Drop(game, 5, x);
 			Assert.Equal(4, balls.Count);
+			// The new balls fly back along the first ball's direction and across it
+			Vector3 d = ((Ball)balls[0]).Direction;
+			Assert.Equal(-d.y, ((Ball)balls[1]).Direction.y, 5);
+			Assert.Equal(d.y, ((Ball)balls[2]).Direction.x, 5);
+			Assert.Equal(-d.x, ((Ball)balls[3]).Direction.y, 5);
 
 			// Missed: it falls past the bottom without effect
 			Drop(game, 2, x + 200, 5);

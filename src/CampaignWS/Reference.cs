@@ -29,7 +29,7 @@ namespace Arkanoid.CampaignWS
             }
             else
             {
-                this.Url = "http://games.example/Webservices/Arkanoid/CampaignWS.asmx";
+                this.Url = "https://games.example/Webservices/Arkanoid/CampaignWS.asmx";
             }
         }
 

@@ -28,7 +28,7 @@ namespace Arkanoid.HighscoreWS
             }
             else
             {
-                this.Url = "http://games.example/Webservices/Arkanoid/HighscoreWS.asmx";
+                this.Url = "https://games.example/Webservices/Arkanoid/HighscoreWS.asmx";
             }
         }
 
