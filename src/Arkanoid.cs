@@ -387,26 +387,26 @@ namespace Arkanoid {
 
         private void SetBestSizeForColumns() {
             if (dgHighscores.DataSource != null) {
-                int vscrollBarID = 0;
+                int vscrollBarWidth = 0;
                 // Reads the grid's non-public VertScrollBar property through reflection. When it
                 // is visible, 18 pixels are held back so the columns fit beside it.
                 if (((VScrollBar)dgHighscores.GetType().InvokeMember("VertScrollBar", System.Reflection.BindingFlags.GetProperty |
                     System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, dgHighscores, new object[] { })).Visible) {
-                    vscrollBarID = 18;
+                    vscrollBarWidth = 18;
                 }
                 int smallWidth = 35;
                 // Worked example: a client width of 432 with no scrollbar gives (432 - 35 - 0 - 4)
                 // / 3 = 131 pixels for each wide column. With the scrollbar shown it gives (432 -
                 // 35 - 18 - 4) / 3 = 125.
-                int largeSum = (dgHighscores.ClientSize.Width - smallWidth - vscrollBarID - 4) / 3;
+                int largeWidth = (dgHighscores.ClientSize.Width - smallWidth - vscrollBarWidth - 4) / 3;
 
                 // A very narrow grid makes the share zero or negative. In that case the widths are
                 // left as they were.
-                if (largeSum > 0) {
+                if (largeWidth > 0) {
                     RankStyle.Width = smallWidth;
-                    PlayerStyle.Width = largeSum;
-                    ScoreStyle.Width = largeSum;
-                    DateStyle.Width = largeSum;
+                    PlayerStyle.Width = largeWidth;
+                    ScoreStyle.Width = largeWidth;
+                    DateStyle.Width = largeWidth;
                 }
             }
         }
@@ -451,11 +451,11 @@ namespace Arkanoid {
 
         public double GetElapsedSeconds {
             get {
-                double new_ = GetCurrentTime;
+                double now = GetCurrentTime;
                 // On the first read mMeasurepoint is 0, so the result is the whole counter time.
                 // Later reads give the interval since the previous read.
-                double ret = new_ - mMeasurepoint;
-                mMeasurepoint = new_;
+                double ret = now - mMeasurepoint;
+                mMeasurepoint = now;
 
                 return ret;
             }

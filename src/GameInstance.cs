@@ -790,7 +790,7 @@ namespace Arkanoid
 			mCurrentLevel.RunningTime = 0;
 			Globals.Sounds.Play(Sounds.Event.Level_Start);
 
-			double TestTime = Globals.Timer.GetElapsedSeconds;
+			double tElapsed = Globals.Timer.GetElapsedSeconds;
 
 			mHeading = 0.0f;
 			mLookupdown = 0.0f;

@@ -13,7 +13,7 @@ namespace Arkanoid
 		/// <summary>
 		/// Maximum amount of mana
 		/// </summary>
-		private const float mWindMaxTime = 100f;
+		private const float mWindMaxPower = 100f;
 
 		/// <summary>
 		/// Rate with which the mana is restored when not being used
@@ -28,7 +28,7 @@ namespace Arkanoid
 		/// <summary>
 		/// Current mana
 		/// </summary>
-		private float mCurrentWindPower = mWindMaxTime;
+		private float mCurrentWindPower = mWindMaxPower;
 		#endregion
 
 		#region Powerup Existence System
@@ -177,7 +177,7 @@ namespace Arkanoid
 		{
 			Array.Clear(PowerupAliveTimes, 0, Powerups.PowerupCount);
 			Array.Clear(PowerUpAlive, 0, Powerups.PowerupCount);
-            mCurrentWindPower = mWindMaxTime;
+            mCurrentWindPower = mWindMaxPower;
 			this.Update(0, balls); // 0 will cause them to be shut down
 		}
 		#endregion
@@ -191,7 +191,7 @@ namespace Arkanoid
 		private void UpdateWind(double elapsedSeconds, ArrayList balls){
 
 			// as long as we have wind, we want to let it blow, so restore some first
-			mCurrentWindPower = (float) Math.Min(mCurrentWindPower + elapsedSeconds*mWindRestoreRate, mWindMaxTime);
+			mCurrentWindPower = (float) Math.Min(mCurrentWindPower + elapsedSeconds*mWindRestoreRate, mWindMaxPower);
 
 			// no gravity source no leaves!
 			if (Ball.gravity.x != 0 || Ball.gravity.y != 0 || Ball.gravity.z != 0)
@@ -225,7 +225,7 @@ namespace Arkanoid
 
 			Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_AMBIENT, new float[]{0.5f, 0.5f, 0.5f, 1f});
 			Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_DIFFUSE, new float[]{1f, 1f, 1f, 1f});
-			Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_SHININESS, new float[]{PowerupManager.mWindMaxTime, 0, 0, 0});
+			Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_SHININESS, new float[]{100f, 0, 0, 0});
 			Gl.glMaterialfv(Gl.GL_FRONT_AND_BACK, Gl.GL_SPECULAR, new float[] {1f, 0, 0, 0} );
 
             OpenGLHelper.Font3D.DrawString(630, 276, 101, System.Drawing.Color.Red, "Wind", 20.0f);		
