@@ -361,9 +361,8 @@ namespace Arkanoid {
             } finally {
                 // This runs on the UI thread, even after an exception, unless the form has been closed.
                 // It re-enables the controls and restores the cursor.
-                MethodInvoker TasksCompletedDelegete = new MethodInvoker(this.DataGatheringComplete);
                 if (IsHandleCreated)
-                    Invoke(TasksCompletedDelegete);
+                    Invoke(new MethodInvoker(this.DataGatheringComplete));
             }
 
         }
@@ -438,14 +437,14 @@ namespace Arkanoid {
 
             // The reciprocal is precomputed so each read multiplies instead of divides. For
             // example, a frequency of 1,000 gives 0.001 seconds per tick.
-            freqReziproke = 1.0f / (double)freq;
+            freqReziproke = 1.0 / freq;
         }
 
         public double GetCurrentTime {
             get {
                 long l;
                 QueryPerformanceCounter(out l);
-                return (double)l * freqReziproke;
+                return l * freqReziproke;
             }
         }
 

@@ -596,8 +596,6 @@ namespace Arkanoid
 			ParticleSystemManager.Instance.Update(elapsedSeconds);
 			
 			// Handle numpad keys
-			bool A = (bool) mKeys[Keys.A];
-			bool D = (bool) mKeys[Keys.D];
 			if ((bool)mKeys[Keys.Q])
 			{
 				mYpos+=1.0f;

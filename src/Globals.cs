@@ -37,7 +37,7 @@ namespace Arkanoid
 		/// <summary>
 		/// Built when the class is first used; when no config file exists, the defaults are used.
 		/// </summary>
-		public static Config Config = global::Arkanoid.Config.Load();
+		public static Config Config = Config.Load();
 
 		public static Arkanoid MainWindowInstance;
 		public static Sounds Sounds;

@@ -239,7 +239,7 @@ namespace Arkanoid
 
             for (int i = 0; i < 10; i++)
             {
-                if (i >= Math.Round((double)(mCurrentWindPower / 10)))
+                if (i >= Math.Round(mCurrentWindPower / 10))
                     break;
 
                 System.Drawing.Color windBarColor = System.Drawing.Color.Green;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using Tao.OpenGl;
+using Arkanoid.ParticleSystem;
 
 namespace Arkanoid
 {
@@ -48,13 +49,13 @@ namespace Arkanoid
                 Globals.Sounds.Play(Sounds.Event.Collect_Powerup, (int)(mPosition.x * 2000 / 600 - 1000));
 						
 				// launch collection effect
-				global::Arkanoid.ParticleSystem.ExpandingRingEmitter ert = new global::Arkanoid.ParticleSystem.ExpandingRingEmitter();
+				ExpandingRingEmitter ert = new ExpandingRingEmitter();
 				ert.spawn(new Vector3(mPosition.x, shuttle.mShuttleSize[1], mPosition.z),
 					0.7f, 
 					3, 
 					150, 
-					global::Arkanoid.ParticleSystem.ParticleSystemManager.Instance.GetOpenGLIndexForParticleTexture("ringParticle"));
-				global::Arkanoid.ParticleSystem.ParticleSystemManager.Instance.AddOneTimeParticleSystem(ert);
+					ParticleSystemManager.Instance.GetOpenGLIndexForParticleTexture("ringParticle"));
+				ParticleSystemManager.Instance.AddOneTimeParticleSystem(ert);
 
 				return false;
 			}
