@@ -50,7 +50,7 @@ namespace Arkanoid
 		/// Spare balls; a lost ball only costs one when it was the last ball in play, and reaching
 		/// zero ends the game after the countdown.
 		/// </summary>
-		private int mBallsTillDeath = 3;
+		private int mBallsTillDeath = Globals.BallsOnStart;
 		private int mPoints = 0;
 		public bool Pause = false;
 

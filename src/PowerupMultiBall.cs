@@ -46,7 +46,7 @@ namespace Arkanoid
 			if (CollideWithShuttle(shuttle))
 			{
 				manager.ActivatePowerup(mType, mTimeToLive, balls); 
-                Globals.Sounds.Play(Sounds.Event.Collect_Powerup, (int)(mPosition.x * 2000 / 600 - 1000));
+                Globals.Sounds.Play(Sounds.Event.Collect_Powerup, (int)(mPosition.x * 2000 / Globals.GameFieldSize[0] - 1000));
 						
 				// launch collection effect
 				ExpandingRingEmitter ert = new ExpandingRingEmitter();

@@ -26,7 +26,7 @@ namespace Arkanoid
 		public float z;        /**< Z-component. */
 		public float s;        /**< Scalar component (aka basis-component) */ 
 
-		private const double C_PI_OVER_360 = 3.1415926535897931159979634685442 / 360;
+		private const double C_PI_OVER_360 = Math.PI / 360;
 
 		public quat()
 		{
